@@ -68,8 +68,8 @@ namespace PixHubApp.Services
     }
 
     /// <summary>
-    /// Newest-first activity log, cached in memory after the first read and rewritten in full on
-    /// every change.
+    /// Newest-first activity log, cached in memory after the first good read and rewritten in full
+    /// on every change; a file that cannot be read is left as it is.
     /// </summary>
     public static class HistoryService
     {
@@ -108,15 +108,14 @@ namespace PixHubApp.Services
         public static void Clear()
         {
             _cache.Clear();
+            // Clearing drops the stored list on purpose, so it is written even if never read.
+            _loaded = true;
             Save();
         }
 
         private static void Load()
         {
             if (_loaded) return;
-            // The flag is set before reading, so a missing or unreadable file is tried only once
-            // and the cache stays empty.
-            _loaded = true;
             try
             {
                 if (File.Exists(_path))
@@ -125,12 +124,16 @@ namespace PixHubApp.Services
                     // A file holding JSON null leaves the current cache in place.
                     if (list != null) _cache = list;
                 }
+                // The flag is set only after a good read, so an unreadable file is tried again on
+                // the next access and Save does not overwrite it.
+                _loaded = true;
             }
             catch { }
         }
 
         private static void Save()
         {
+            if (!_loaded) return;
             try
             {
                 var dir = Path.GetDirectoryName(_path)!;
