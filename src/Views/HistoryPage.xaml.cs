@@ -73,9 +73,9 @@ namespace PixHubApp.Views
 
         private void DeleteEntry_Click(object sender, RoutedEventArgs e)
         {
-            if (sender is Button b && b.Tag is string path)
+            if (sender is Button b && b.Tag is string id)
             {
-                HistoryService.Remove(path);
+                HistoryService.Remove(id);
                 Refresh();
             }
         }
